@@ -82,17 +82,18 @@ public static class Levels
 
 	static void Island()
 	{
-		GameObject camera = Camera(0, 2);
+		GameObject camera = Camera(0, 7);
+		camera.GetComponent<Camera>().orthographicSize = 10f;
 		NormalCamera normal = camera.AddComponent<NormalCamera>();
 		normal.speed = 5f;
 		normal.topViewportLimitY = 0.7f;
-		normal.bottomViewportLimitY = 0.3f;
+		normal.bottomViewportLimitY = 0.15f;
 		normal.viewportLimitX = 0.3f;
-		normal.cameraZoom = 5f;
+		normal.cameraZoom = 10f;
 		normal.zoomDuration = 1f;
 		HotAirBalloonCamera balloonCamera = camera.AddComponent<HotAirBalloonCamera>();
 		balloonCamera.enabled = false;
-		balloonCamera.cameraZoom = 8f;
+		balloonCamera.cameraZoom = 14f;
 		balloonCamera.zoomDuration = 1f;
 		balloonCamera.chaseSpeed = 1.5f;
 		balloonCamera.stopSpeed = 2f;

@@ -43,7 +43,7 @@ public class BalloonTests
 		Assert.Equal(balloon.transform.position + new Vector3(0, 0.5f, 0), player.position);
 		Assert.Equal(1f, flight.flame.transform.localScale.x);
 		Assert.Equal(1f, flight.flame.audio.volume);
-		Assert.Equal(8f, Camera.main.orthographicSize, 3);
+		Assert.Equal(14f, Camera.main.orthographicSize, 3);
 		Assert.True(Camera.main.transform.position.y > cameraY + 1f);
 
 		Scene.Run(60);
@@ -109,5 +109,100 @@ public class BalloonTests
 		Assert.Equal(4, bow.PlayerArrows);
 		Assert.Equal(2, Scene.Player.GetComponent<PlayerHealth>().playerHearts);
 		Assert.True(ball == null);
+	}
+
+	[Fact]
+	public void GreatSkyStartClosesTheWayBackAndLiftsTheLimits()
+	{
+		board(20);
+		GameObject wall = Scene.Make("Late Wall", 0, 0);
+		wall.SetActive(false);
+		Camera.main.GetComponent<HotAirBalloonCamera>().forceNoZoom = true;
+		flight.ForceOnlyUp = true;
+		GreatSkyStart start = at("Great Sky Start", balloon.transform.position).AddComponent<GreatSkyStart>();
+		start.lateWall = wall;
+		Engine.Step(KeyCode.Space);
+		Assert.True(wall.activeInHierarchy);
+		Assert.False(Camera.main.GetComponent<HotAirBalloonCamera>().forceNoZoom || flight.ForceOnlyUp || start.enabled);
+		AudioSource music = GameObject.Find("Great Sky Music Player").audio;
+		Assert.True(music.enabled && music.isPlaying);
+	}
+
+	static SpriteRenderer sprite(string name, bool enabled)
+	{
+		SpriteRenderer renderer = Scene.Make(name, 0, 0).AddComponent<SpriteRenderer>();
+		renderer.enabled = enabled;
+		return renderer;
+	}
+
+	[Fact]
+	public void GreatSkyEndStopsTheBalloonAndShowsWhatIsMissingUntilAClick()
+	{
+		board(20);
+		GameObject barrier = Scene.Make("End Check", -6, balloon.transform.position.y + 1.2f);
+		barrier.AddComponent<BoxCollider2D>().size = new Vector2(4, 1);
+		GreatSkyEndCheck check = barrier.AddComponent<GreatSkyEndCheck>();
+		check.boxes = new[] { new Sprite { name = "people" }, new Sprite { name = "upgrades" } };
+		check.spriteDrawer = sprite("Box", false).gameObject;
+		check.balloonOldMan = sprite("Old Man", false).gameObject;
+		check.balloonGirl = sprite("Girl", false).gameObject;
+		check.heartUpgrade = Scene.Make("Heart Chest", 0, 0);
+		IsleOfGreatHeartChest hearts = check.heartUpgrade.AddComponent<IsleOfGreatHeartChest>();
+		check.arrowUpgrade = Scene.Make("Arrow Chest", 0, 0);
+		IsleOfGreatCapacitychest arrows = check.arrowUpgrade.AddComponent<IsleOfGreatCapacitychest>();
+		SpriteRenderer box = check.spriteDrawer.GetComponent<SpriteRenderer>();
+
+		Scene.Run(20, KeyCode.Space);
+		Assert.False(flight.enabled || Scene.Player.GetComponent<PlayerBow>().enabled);
+		Assert.True(box.enabled);
+		Assert.Equal("people", box.sprite.name);
+		float y = balloon.transform.position.y;
+		Engine.Step(KeyCode.Mouse0);
+		Assert.False(box.enabled);
+		Assert.True(flight.enabled && Scene.Player.GetComponent<PlayerBow>().enabled);
+		Assert.Equal(y + 1f, balloon.transform.position.y, 3);
+
+		check.balloonOldMan.GetComponent<SpriteRenderer>().enabled = true;
+		check.balloonGirl.GetComponent<SpriteRenderer>().enabled = true;
+		balloon.transform.position = new Vector3(-6, y - 1f, 0);
+		Scene.Run(50, KeyCode.Space);
+		Assert.Equal("upgrades", box.sprite.name);
+		Engine.Step();
+		Engine.Step(KeyCode.Mouse0);
+		Assert.False(barrier.GetComponent<BoxCollider2D>().enabled);
+
+		barrier.GetComponent<BoxCollider2D>().enabled = true;
+		hearts.hasUpgradeHearts = arrows.hasUpgradeArrows = true;
+		Engine.Step();
+		Assert.False(barrier.GetComponent<BoxCollider2D>().enabled || check.enabled);
+	}
+
+	[Fact]
+	public void SwitchToLevelAndTutorialEndFadeAndLoadTheirLevelWhenTheBalloonEnters()
+	{
+		foreach (bool tutorial in new[] { false, true })
+		{
+			board(20);
+			GameObject end = at("Level End", balloon.transform.position);
+			if (tutorial)
+			{
+				TutorialEnd script = end.AddComponent<TutorialEnd>();
+				script.level = "Main Menu";
+				script.switchDuration = 1f;
+			}
+			else
+			{
+				SwitchToLevel script = end.AddComponent<SwitchToLevel>();
+				script.level = "Main Menu";
+				script.wait = 1f;
+			}
+			Engine.Step();
+			Assert.Equal(FadeObject.fadeState.fadeOut, Scene.Fade);
+			Assert.Equal(tutorial, !Scene.Player.GetComponent<PlayerBow>().enabled && !flight.enabled);
+			Scene.Run(48);
+			Assert.Equal("Island", Application.loadedLevelName);
+			Scene.Run(4);
+			Assert.Equal("Main Menu", Application.loadedLevelName);
+		}
 	}
 }

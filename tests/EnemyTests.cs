@@ -60,7 +60,7 @@ public class EnemyTests
 		Scene.Run(20);
 		Assert.False(ball == null);
 		Assert.Equal(2, Scene.Player.GetComponent<PlayerHealth>().playerHearts);
-		Scene.Run(40);
+		Scene.Run(100);
 		Assert.True(ball == null);
 	}
 

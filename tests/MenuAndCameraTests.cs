@@ -43,16 +43,16 @@ public class MenuAndCameraTests
 		GameObject camera = Camera.main.gameObject;
 		NormalCamera normal = camera.GetComponent<NormalCamera>();
 		normal.enabled = false;
-		Camera.main.orthographicSize = 8f;
+		Camera.main.orthographicSize = 14f;
 		normal.enabled = true;
 		GameObject layer = Scene.Make("Hills", 0, 0);
 		layer.AddComponent<Rigidbody2D>().isKinematic = true;
 		layer.AddComponent<ParallaxScrolling>().velocityFactor = 0.5f;
 		Scene.Run(50);
-		Assert.Equal(5f, Camera.main.orthographicSize, 3);
-		Assert.Equal(new Vector3(0, 2, -10), camera.transform.position);
+		Assert.Equal(10f, Camera.main.orthographicSize, 3);
+		Assert.Equal(new Vector3(0, 7, -10), camera.transform.position);
 
-		Scene.Player.transform.position = new Vector3(6, 0.5f, 0);
+		Scene.Player.transform.position = new Vector3(10, 0.5f, 0);
 		Scene.Run(10);
 		Assert.True(camera.transform.position.x > 0.9f);
 		Assert.Equal(camera.transform.position.x / 2, layer.transform.position.x, 1);
