@@ -68,6 +68,7 @@ public class BalloonTests
 
 		Scene.Run(200, KeyCode.S);
 		Assert.Equal(0.5f, flight.flame.transform.localScale.x);
+		Assert.Equal(0.3f, flight.flame.audio.volume);
 		Engine.Step();
 		Engine.Step(KeyCode.S);
 		Assert.Null(player.parent);
@@ -75,6 +76,16 @@ public class BalloonTests
 		Assert.True(Camera.main.GetComponent<NormalCamera>().enabled);
 		Assert.True(balloon.transform.GetChild(0).gameObject.activeInHierarchy);
 		Assert.Equal(0f, balloon.transform.eulerAngles.z);
+	}
+
+	[Fact]
+	public void EntranceSetToForceEnterBoardsThePlayerWithoutAJump()
+	{
+		Scene.Load("Island");
+		balloon.transform.GetChild(0).GetComponent<HotAirBalloonEntrance>().forceEnterOnStart = true;
+		Scene.Run(10);
+		Assert.Same(balloon.transform, Scene.Player.transform.parent);
+		Assert.True(flight.enabled && Scene.Player.GetComponent<PlayerStickToBalloon>().enabled);
 	}
 
 	[Fact]

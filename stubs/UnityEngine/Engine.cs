@@ -161,11 +161,13 @@ namespace UnityEngine
 			objects.RemoveAll(o => o.destroyed);
 		}
 
-		internal static GameObject Clone(GameObject original)
+		internal static GameObject Clone(GameObject original, Vector3 position, Quaternion rotation)
 		{
 			Dictionary<Object, Object> map = new Dictionary<Object, Object>();
 			GameObject copy = CopyTree(original, null, map);
 			copy.name = original.name + "(Clone)";
+			copy.transform.position = position;
+			copy.transform.rotation = rotation;
 			foreach (Component component in map.Values.OfType<Component>())
 				foreach (FieldInfo field in component.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
 				{

@@ -28,15 +28,13 @@ namespace UnityEngine
 
 		public static void DontDestroyOnLoad(Object target) { ((target as Component)?.gameObject ?? (GameObject)target).transform.Root.gameObject.keep = true; }
 
-		public static Object Instantiate(Object original) { return Engine.Clone((GameObject)original); }
-
-		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
+		public static Object Instantiate(Object original)
 		{
-			GameObject copy = Engine.Clone((GameObject)original);
-			copy.transform.position = position;
-			copy.transform.rotation = rotation;
-			return copy;
+			Transform from = ((GameObject)original).transform;
+			return Engine.Clone(from.gameObject, from.position, from.rotation);
 		}
+
+		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) { return Engine.Clone((GameObject)original, position, rotation); }
 	}
 
 	public sealed class GameObject : Object
@@ -190,25 +188,23 @@ namespace UnityEngine
 
 	public class Transform : Component, IEnumerable
 	{
-		Vector3 localPos;
-		Quaternion localRot = Quaternion.identity;
 		public Vector3 localScale = Vector3.one;
 		Transform parentTransform;
 		internal readonly List<Transform> children = new List<Transform>();
 
-		public Vector3 localPosition { get { return localPos; } set { localPos = value; } }
-		public Quaternion localRotation { get { return localRot; } set { localRot = value; } }
+		public Vector3 localPosition { get; set; }
+		public Quaternion localRotation { get; set; } = Quaternion.identity;
 
 		public Vector3 position
 		{
-			get { return parent == null ? localPos : parent.TransformPoint(localPos); }
-			set { localPos = parent == null ? value : parent.InverseTransformPoint(value); }
+			get { return parent == null ? localPosition : parent.TransformPoint(localPosition); }
+			set { localPosition = parent == null ? value : parent.InverseTransformPoint(value); }
 		}
 
 		public Quaternion rotation
 		{
-			get { return parent == null ? localRot : parent.rotation * localRot; }
-			set { localRot = parent == null ? value : Quaternion.Inverse(parent.rotation) * value; }
+			get { return parent == null ? localRotation : parent.rotation * localRotation; }
+			set { localRotation = parent == null ? value : Quaternion.Inverse(parent.rotation) * value; }
 		}
 
 		public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value.x, value.y, value.z); } }
@@ -244,13 +240,13 @@ namespace UnityEngine
 
 		public Vector3 TransformPoint(Vector3 point)
 		{
-			Vector3 p = localPos + localRot * Vector3.Scale(localScale, point);
+			Vector3 p = localPosition + localRotation * Vector3.Scale(localScale, point);
 			return parent == null ? p : parent.TransformPoint(p);
 		}
 
 		public Vector3 InverseTransformPoint(Vector3 point)
 		{
-			Vector3 p = Quaternion.Inverse(localRot) * ((parent == null ? point : parent.InverseTransformPoint(point)) - localPos);
+			Vector3 p = Quaternion.Inverse(localRotation) * ((parent == null ? point : parent.InverseTransformPoint(point)) - localPosition);
 			return new Vector3(p.x / localScale.x, p.y / localScale.y, p.z / localScale.z);
 		}
 
