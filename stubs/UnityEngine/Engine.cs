@@ -237,10 +237,10 @@ namespace UnityEngine
 		public static int Range(int min, int max) { return max > min ? generator.Next(min, max) : min; }
 	}
 
+	/// <summary>The keys that the game's controls are bound to; Mouse0 is the left mouse button.</summary>
 	public enum KeyCode
 	{
-		None, Space, A, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z,
-		UpArrow, DownArrow, RightArrow, LeftArrow, Mouse0, Mouse1, Mouse2
+		None, Space, A, D, S, Mouse0
 	}
 
 	public static class Input
