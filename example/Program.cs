@@ -15,7 +15,7 @@ public static class Levels
 		Engine.AddLevel("Island", Island);
 	}
 
-	static GameObject Make(string name, float x, float y, Transform parent = null, string tag = "Untagged")
+	public static GameObject Make(string name, float x, float y, Transform parent = null, string tag = "Untagged")
 	{
 		GameObject obj = new GameObject(name) { tag = tag };
 		obj.transform.parent = parent;
@@ -28,7 +28,8 @@ public static class Levels
 		return new T { name = name };
 	}
 
-	static GameObject Camera(float x, float y)
+	/// <summary>The main camera at (x, y) with its fade child.</summary>
+	public static GameObject Camera(float x, float y)
 	{
 		GameObject camera = Make("Main Camera", x, y, null, "MainCamera");
 		camera.transform.position = new Vector3(x, y, -10);

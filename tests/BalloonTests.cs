@@ -22,7 +22,7 @@ public class BalloonTests
 
 	static GameObject at(string name, Vector3 position, string tag = "Untagged")
 	{
-		GameObject obj = Scene.Make(name, position.x, position.y, tag);
+		GameObject obj = Levels.Make(name, position.x, position.y, null, tag);
 		obj.AddComponent<BoxCollider2D>().isTrigger = true;
 		return obj;
 	}
@@ -126,7 +126,7 @@ public class BalloonTests
 	public void GreatSkyStartClosesTheWayBackAndLiftsTheLimits()
 	{
 		board(20);
-		GameObject wall = Scene.Make("Late Wall", 0, 0);
+		GameObject wall = Levels.Make("Late Wall", 0, 0);
 		wall.SetActive(false);
 		Camera.main.GetComponent<HotAirBalloonCamera>().forceNoZoom = true;
 		flight.ForceOnlyUp = true;
@@ -141,7 +141,7 @@ public class BalloonTests
 
 	static SpriteRenderer sprite(string name, bool enabled)
 	{
-		SpriteRenderer renderer = Scene.Make(name, 0, 0).AddComponent<SpriteRenderer>();
+		SpriteRenderer renderer = Levels.Make(name, 0, 0).AddComponent<SpriteRenderer>();
 		renderer.enabled = enabled;
 		return renderer;
 	}
@@ -150,16 +150,16 @@ public class BalloonTests
 	public void GreatSkyEndStopsTheBalloonAndShowsWhatIsMissingUntilAClick()
 	{
 		board(20);
-		GameObject barrier = Scene.Make("End Check", -6, balloon.transform.position.y + 1.2f);
+		GameObject barrier = Levels.Make("End Check", -6, balloon.transform.position.y + 1.2f);
 		barrier.AddComponent<BoxCollider2D>().size = new Vector2(4, 1);
 		GreatSkyEndCheck check = barrier.AddComponent<GreatSkyEndCheck>();
 		check.boxes = new[] { new Sprite { name = "people" }, new Sprite { name = "upgrades" } };
 		check.spriteDrawer = sprite("Box", false).gameObject;
 		check.balloonOldMan = sprite("Old Man", false).gameObject;
 		check.balloonGirl = sprite("Girl", false).gameObject;
-		check.heartUpgrade = Scene.Make("Heart Chest", 0, 0);
+		check.heartUpgrade = Levels.Make("Heart Chest", 0, 0);
 		IsleOfGreatHeartChest hearts = check.heartUpgrade.AddComponent<IsleOfGreatHeartChest>();
-		check.arrowUpgrade = Scene.Make("Arrow Chest", 0, 0);
+		check.arrowUpgrade = Levels.Make("Arrow Chest", 0, 0);
 		IsleOfGreatCapacitychest arrows = check.arrowUpgrade.AddComponent<IsleOfGreatCapacitychest>();
 		SpriteRenderer box = check.spriteDrawer.GetComponent<SpriteRenderer>();
 

@@ -19,8 +19,8 @@ public class CutsceneTests
 	{
 		Engine.Reset();
 		Levels.Register();
-		Scene.Camera();
-		GameObject intro = Scene.Make("Intro", 0, 0);
+		Levels.Camera(0, 0);
+		GameObject intro = Levels.Make("Intro", 0, 0);
 		intro.AddComponent<SpriteRenderer>().color = new Color(1, 1, 1, 0);
 		intro.GetComponent<SpriteRenderer>().sprite = line("a");
 		DialogScroller timed = intro.AddComponent<DialogScroller>();
@@ -28,7 +28,7 @@ public class CutsceneTests
 		timed.dialogDuration = new[] { 0.2f, 0.2f };
 		timed.fadeDuration = 0.2f;
 		timed.activateDialogAtEnd = true;
-		timed.dialogObject = Scene.Make("Talk", 0, 0);
+		timed.dialogObject = Levels.Make("Talk", 0, 0);
 		timed.dialogObject.AddComponent<SpriteRenderer>().color = new Color(1, 1, 1, 0);
 		PreFinalBossCutscene talk = timed.dialogObject.AddComponent<PreFinalBossCutscene>();
 		talk.enabled = false;
@@ -38,7 +38,7 @@ public class CutsceneTests
 		talk.oldManTextPos = new Vector3(3, 2, 0);
 		talk.fadeDuration = 0.2f;
 		talk.startItSpeech = true;
-		talk.itDialog = Scene.Make("It Speech", 0, 0);
+		talk.itDialog = Levels.Make("It Speech", 0, 0);
 		talk.itDialog.AddComponent<SpriteRenderer>().color = new Color(1, 1, 1, 0);
 		talk.itDialog.AddComponent<AudioSource>().clip = new AudioClip();
 		DialogScroller speech = talk.itDialog.AddComponent<DialogScroller>();
@@ -76,8 +76,8 @@ public class CutsceneTests
 	public void ClickedDialogWaitsForTheClick()
 	{
 		Engine.Reset();
-		Scene.Camera();
-		GameObject talk = Scene.Make("Talk", 0, 0);
+		Levels.Camera(0, 0);
+		GameObject talk = Levels.Make("Talk", 0, 0);
 		talk.AddComponent<SpriteRenderer>().color = new Color(1, 1, 1, 0);
 		PreFinalBossCutscene cutscene = talk.AddComponent<PreFinalBossCutscene>();
 		cutscene.dialog = new[] { line("girl"), line("old man") };
@@ -90,7 +90,7 @@ public class CutsceneTests
 
 	static It boss()
 	{
-		GameObject it = Scene.Make("It", 0, 5);
+		GameObject it = Levels.Make("It", 0, 5);
 		it.AddComponent<SpriteRenderer>();
 		it.AddComponent<PolygonCollider2D>().enabled = false;
 		it.AddComponent<AudioSource>();

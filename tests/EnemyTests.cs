@@ -109,7 +109,7 @@ public class EnemyTests
 		PlayerBow bow = Scene.Player.GetComponent<PlayerBow>();
 		health.playerHearts = 1;
 		bow.PlayerArrows = 5;
-		GameObject dropper = Scene.Make("Dropper", 3, 0.5f);
+		GameObject dropper = Levels.Make("Dropper", 3, 0.5f);
 		DropSpawner spawner = dropper.AddComponent<DropSpawner>();
 		spawner.heartDropPrefab = drops.heartDropPrefab;
 		spawner.arrowDropPrefab = drops.arrowDropPrefab;
@@ -132,7 +132,7 @@ public class EnemyTests
 		Scene.Run(20);
 		Assert.Equal(new Vector3(-8, 0.5f, 0), far.transform.position);
 
-		GameObject refiller = Scene.Make("Quiver", 0, 0.5f);
+		GameObject refiller = Levels.Make("Quiver", 0, 0.5f);
 		refiller.AddComponent<BoxCollider2D>().isTrigger = true;
 		refiller.AddComponent<AudioSource>();
 		refiller.AddComponent<ArrowRefiller>();

@@ -16,7 +16,7 @@ public class IslandTests
 
 	static GameObject zone(string name, float x, float y, float width, float height)
 	{
-		GameObject obj = Scene.Make(name, x, y);
+		GameObject obj = Levels.Make(name, x, y);
 		BoxCollider2D box = obj.AddComponent<BoxCollider2D>();
 		box.isTrigger = true;
 		box.size = new Vector2(width, height);
@@ -27,7 +27,7 @@ public class IslandTests
 	public void SoftPlatformTurnsSolidFromAboveAndLetsGoOnDown()
 	{
 		island();
-		GameObject platform = Scene.Make("Platform", 3, 2);
+		GameObject platform = Levels.Make("Platform", 3, 2);
 		platform.layer = LayerMask.NameToLayer("Ground");
 		BoxCollider2D solid = platform.AddComponent<BoxCollider2D>();
 		solid.size = new Vector2(4, 0.5f);
@@ -55,13 +55,13 @@ public class IslandTests
 	public void ShadowPlatformClearsWhenItsEnemiesDieAndHorizontalTriggerStopsThePlayer()
 	{
 		island();
-		GameObject shadow = Scene.Make("Shadow", 0, 5);
+		GameObject shadow = Levels.Make("Shadow", 0, 5);
 		shadow.AddComponent<SpriteRenderer>();
-		Scene.Make("Shadow Edge", 1, 5).transform.parent = shadow.transform;
+		Levels.Make("Shadow Edge", 1, 5).transform.parent = shadow.transform;
 		shadow.transform.GetChild(0).gameObject.AddComponent<SpriteRenderer>();
 		ShadowPlatform platform = shadow.AddComponent<ShadowPlatform>();
 		platform.enemies = new[] { bat.gameObject };
-		platform.softTrigger = Scene.Make("Soft", 0, 5);
+		platform.softTrigger = Levels.Make("Soft", 0, 5);
 		platform.softTrigger.SetActive(false);
 		platform.shadowColor = new Color(0.2f, 0.2f, 0.2f, 1);
 		platform.colorChangeDuration = 0.5f;
@@ -93,7 +93,7 @@ public class IslandTests
 			GameObject chest = zone("Chest", 3, 0.5f, 1, 1);
 			chest.AddComponent<SpriteRenderer>();
 			chest.AddComponent<AudioSource>();
-			GameObject item = Scene.Make("Item", 3, 0.5f);
+			GameObject item = Levels.Make("Item", 3, 0.5f);
 			item.transform.parent = chest.transform;
 			item.SetActive(false);
 			Sprite opened = new Sprite();
@@ -155,12 +155,12 @@ public class IslandTests
 		back.islandStartPos = new Vector3(-3, 0.5f, 0);
 		back.waitDuration = 1f;
 		MIPeopleEncounter rescue = encounter.AddComponent<MIPeopleEncounter>();
-		rescue.person = Scene.Make("Girl", 11, 0.5f);
+		rescue.person = Levels.Make("Girl", 11, 0.5f);
 		rescue.person.SetActive(false);
-		rescue.player = Scene.Make("Staged Player", 0, 0);
+		rescue.player = Levels.Make("Staged Player", 0, 0);
 		rescue.player.SetActive(false);
 		rescue.playerPos = new Vector3(10, 0.5f, 0);
-		rescue.personBalloonSprite = Scene.Make("Girl In Balloon", 0, 0);
+		rescue.personBalloonSprite = Levels.Make("Girl In Balloon", 0, 0);
 		rescue.personBalloonSprite.AddComponent<SpriteRenderer>().enabled = false;
 		rescue.dialog = new[] { new Sprite { name = "a" }, new Sprite { name = "b" } };
 		rescue.fadeDuration = 0.2f;

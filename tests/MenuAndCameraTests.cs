@@ -45,7 +45,7 @@ public class MenuAndCameraTests
 		normal.enabled = false;
 		Camera.main.orthographicSize = 14f;
 		normal.enabled = true;
-		GameObject layer = Scene.Make("Hills", 0, 0);
+		GameObject layer = Levels.Make("Hills", 0, 0);
 		layer.AddComponent<Rigidbody2D>().isKinematic = true;
 		layer.AddComponent<ParallaxScrolling>().velocityFactor = 0.5f;
 		Scene.Run(50);

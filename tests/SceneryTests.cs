@@ -16,12 +16,12 @@ public class SceneryTests
 	public void CloudsDriftBackgroundsRecycleRainAndWaterfallDropsComeAndGo()
 	{
 		Engine.Reset();
-		Scene.Camera();
-		GameObject player = Scene.Make("Player", 0, 0, "PlayerObject");
-		CloudMovement cloud = Scene.Make("Cloud", 0, 0).AddComponent<CloudMovement>();
+		Levels.Camera(0, 0);
+		GameObject player = Levels.Make("Player", 0, 0, null, "PlayerObject");
+		CloudMovement cloud = Levels.Make("Cloud", 0, 0).AddComponent<CloudMovement>();
 		cloud.speed = 1f;
-		BGScroller down = Scene.Make("Down", 0, 0).AddComponent<BGScroller>();
-		BGScroller left = Scene.Make("Left", 0, 0).AddComponent<BGScroller>();
+		BGScroller down = Levels.Make("Down", 0, 0).AddComponent<BGScroller>();
+		BGScroller left = Levels.Make("Left", 0, 0).AddComponent<BGScroller>();
 		left.horizontal = true;
 		foreach (BGScroller scroller in new[] { down, left })
 		{
@@ -29,15 +29,15 @@ public class SceneryTests
 			scroller.topY = 5f;
 			scroller.bottomY = -5f;
 			scroller.prefab = Engine.Prefab("Block");
-			Scene.Make("Block", -4.99f, -4.99f).transform.parent = scroller.transform;
+			Levels.Make("Block", -4.99f, -4.99f).transform.parent = scroller.transform;
 		}
-		RainSpawner rain = Scene.Make("Rain", 0, 0).AddComponent<RainSpawner>();
+		RainSpawner rain = Levels.Make("Rain", 0, 0).AddComponent<RainSpawner>();
 		rain.rainPrefab = prefab<Rain>("Drop");
 		rain.speed = new[] { 2f, 4f };
 		rain.rainPerSpawn = new[] { 2, 5 };
 		rain.rainHeight = new[] { 1f, 2f };
 		rain.timeInbetweenSpawns = new[] { 0.1f, 0.2f };
-		WaterfallIsland waterfall = Scene.Make("Waterfall", 0, 0).AddComponent<WaterfallIsland>();
+		WaterfallIsland waterfall = Levels.Make("Waterfall", 0, 0).AddComponent<WaterfallIsland>();
 		waterfall.waterPrefabs = new[] { prefab<FallingWater>("Water") };
 		waterfall.waterPrefabs[0].GetComponent<FallingWater>().speed = 2f;
 		waterfall.waterPrefabs[0].GetComponent<FallingWater>().lifeDistance = 1f;
@@ -67,12 +67,12 @@ public class SceneryTests
 	public void FarObjectHidesItsChildAndControlsHintFadesOnceClimbedAbove()
 	{
 		Engine.Reset();
-		Scene.Camera();
-		GameObject player = Scene.Make("Player", 0, 0, "PlayerObject");
-		GameObject far = Scene.Make("Far", 10, 0);
+		Levels.Camera(0, 0);
+		GameObject player = Levels.Make("Player", 0, 0, null, "PlayerObject");
+		GameObject far = Levels.Make("Far", 10, 0);
 		far.AddComponent<DisenableAtDistance>().distance = 5f;
-		Scene.Make("Detail", 10, 0).transform.parent = far.transform;
-		GameObject hint = Scene.Make("Hint", 0, 0);
+		Levels.Make("Detail", 10, 0).transform.parent = far.transform;
+		GameObject hint = Levels.Make("Hint", 0, 0);
 		hint.AddComponent<SpriteRenderer>();
 		hint.AddComponent<ControlFade>().y = 2f;
 		Scene.Run(10);
@@ -92,7 +92,7 @@ public class SceneryTests
 	public void TestEnemyMovesBackAndForthAndIsRemovedAtZeroHealth()
 	{
 		Engine.Reset();
-		TestEnemy enemy = Scene.Make("Test Enemy", 1, 1).AddComponent<TestEnemy>();
+		TestEnemy enemy = Levels.Make("Test Enemy", 1, 1).AddComponent<TestEnemy>();
 		enemy.health = 2;
 		enemy.speed = 2f;
 		Vector3 start = new Vector3(1, 1, 0);
@@ -121,19 +121,19 @@ public class SceneryTests
 		{
 			Engine.AddLevel(level, () =>
 			{
-				GameObject player = Scene.Make("Player", 0, 0, "PlayerObject");
+				GameObject player = Levels.Make("Player", 0, 0, null, "PlayerObject");
 				player.AddComponent<PlayerHealth>().maxPlayerHearts = 3;
 				PlayerBow bow = player.AddComponent<PlayerBow>();
 				bow.MaxArrows = 10;
-				bow.playerArm = Scene.Make("Arm", 0, 0);
+				bow.playerArm = Levels.Make("Arm", 0, 0);
 			});
 		}
 		Application.LoadLevel("The Great Sky");
 		Engine.Step();
-		GlobalUpgradeHolder holder = Scene.Make("Upgrades", 0, 0).AddComponent<GlobalUpgradeHolder>();
-		holder.heartChest = Scene.Make("Heart Chest", 0, 0);
+		GlobalUpgradeHolder holder = Levels.Make("Upgrades", 0, 0).AddComponent<GlobalUpgradeHolder>();
+		holder.heartChest = Levels.Make("Heart Chest", 0, 0);
 		holder.heartChest.AddComponent<IsleOfGreatHeartChest>().hasUpgradeHearts = true;
-		holder.arrowChest = Scene.Make("Arrow Chest", 0, 0);
+		holder.arrowChest = Levels.Make("Arrow Chest", 0, 0);
 		holder.arrowChest.AddComponent<IsleOfGreatCapacitychest>().hasUpgradeArrows = true;
 		Engine.Step();
 		Application.LoadLevel("3");
