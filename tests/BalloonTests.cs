@@ -10,9 +10,7 @@ public class BalloonTests
 	/// <summary>Walks into the entrance boards and jumps, then rises for riseFrames.</summary>
 	static void board(int riseFrames)
 	{
-		Scene.Load("Island");
-		bat = GameObject.Find("Bat").GetComponent<BatBehavior>();
-		bat.gameObject.SetActive(false);
+		bat = Scene.IslandWithoutBat();
 		Scene.Player.transform.position = new Vector3(-6.5f, 0.5f, 0);
 		Scene.Run(3);
 		Engine.Step(KeyCode.Space);

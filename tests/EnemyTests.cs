@@ -51,9 +51,7 @@ public class EnemyTests
 	[Fact]
 	public void DarkBallPassesAnInvulnerablePlayerAndIsRemovedOffScreen()
 	{
-		Scene.Load("Island");
-		BatBehavior enemy = bat;
-		enemy.gameObject.SetActive(false);
+		BatBehavior enemy = Scene.IslandWithoutBat();
 		Scene.Player.GetComponent<PlayerHealth>().ReduceHealth(1);
 		GameObject ball = Object.Instantiate(enemy.darkBallPrefab, new Vector3(-2, 0.5f, 0), Quaternion.identity) as GameObject;
 		ball.GetComponent<DarkBall>().SetDirection(new Vector3(8, 0, 0));
@@ -102,9 +100,7 @@ public class EnemyTests
 	[Fact]
 	public void DropsComeToThePlayerAndRefillHeartsAndArrows()
 	{
-		Scene.Load("Island");
-		DropSpawner drops = bat.GetComponent<DropSpawner>();
-		drops.gameObject.SetActive(false);
+		DropSpawner drops = Scene.IslandWithoutBat().GetComponent<DropSpawner>();
 		PlayerHealth health = Scene.Player.GetComponent<PlayerHealth>();
 		PlayerBow bow = Scene.Player.GetComponent<PlayerBow>();
 		health.playerHearts = 1;

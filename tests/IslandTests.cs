@@ -6,14 +6,6 @@ public class IslandTests
 	static Transform player { get { return Scene.Player.transform; } }
 	static BatBehavior bat;
 
-	static void island()
-	{
-		Scene.Load("Island");
-		bat = GameObject.Find("Bat").GetComponent<BatBehavior>();
-		bat.gameObject.SetActive(false);
-		Scene.Run(3);
-	}
-
 	static GameObject zone(string name, float x, float y, float width, float height)
 	{
 		GameObject obj = Levels.Make(name, x, y);
@@ -26,7 +18,7 @@ public class IslandTests
 	[Fact]
 	public void SoftPlatformTurnsSolidFromAboveAndLetsGoOnDown()
 	{
-		island();
+		bat = Scene.IslandWithoutBat();
 		GameObject platform = Levels.Make("Platform", 3, 2);
 		platform.layer = LayerMask.NameToLayer("Ground");
 		BoxCollider2D solid = platform.AddComponent<BoxCollider2D>();
@@ -54,7 +46,7 @@ public class IslandTests
 	[Fact]
 	public void ShadowPlatformClearsWhenItsEnemiesDieAndHorizontalTriggerStopsThePlayer()
 	{
-		island();
+		bat = Scene.IslandWithoutBat();
 		GameObject shadow = Levels.Make("Shadow", 0, 5);
 		shadow.AddComponent<SpriteRenderer>();
 		Levels.Make("Shadow Edge", 1, 5).transform.parent = shadow.transform;
@@ -89,7 +81,7 @@ public class IslandTests
 	{
 		foreach (bool hearts in new[] { true, false })
 		{
-			island();
+			bat = Scene.IslandWithoutBat();
 			GameObject chest = zone("Chest", 3, 0.5f, 1, 1);
 			chest.AddComponent<SpriteRenderer>();
 			chest.AddComponent<AudioSource>();
@@ -143,7 +135,7 @@ public class IslandTests
 	[Fact]
 	public void RescueEncounterStagesTheDialogThenPutsThePersonInTheBalloon()
 	{
-		island();
+		bat = Scene.IslandWithoutBat();
 		AudioSource islandMusic = GameObject.Find("Island Music Player").audio;
 		islandMusic.enabled = true;
 		GameObject encounter = zone("Encounter", 3, 0.5f, 2, 2);
@@ -197,7 +189,7 @@ public class IslandTests
 	[Fact]
 	public void IslandMusicStartsWhenThePlayerEnters()
 	{
-		island();
+		bat = Scene.IslandWithoutBat();
 		AudioSource music = GameObject.Find("Island Music Player").audio;
 		zone("Music Zone", 4, 0.5f, 1, 1).transform.parent = music.transform;
 		music.transform.GetChild(0).gameObject.AddComponent<IslandMusicTrigger>();

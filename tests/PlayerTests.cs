@@ -6,13 +6,6 @@ public class PlayerTests
 {
 	static Transform player { get { return Scene.Player.transform; } }
 
-	static void island()
-	{
-		Scene.Load("Island");
-		GameObject.Find("Bat").SetActive(false);
-		Scene.Run(5);
-	}
-
 	/// <summary>Jumps from rest on the ground, holding jump for jumpFrames; the highest y reached.</summary>
 	static float apex(int jumpFrames)
 	{
@@ -30,7 +23,7 @@ public class PlayerTests
 	[Fact]
 	public void WalksTurnsStopsJumpsAndLands()
 	{
-		island();
+		Scene.IslandWithoutBat();
 		Scene.Run(30, KeyCode.D);
 		float x = player.position.x;
 		Engine.Step(KeyCode.D);
@@ -57,7 +50,7 @@ public class PlayerTests
 	[Fact]
 	public void HoldingJumpAddsForceUpToTheMaxAndAirSteering()
 	{
-		island();
+		Scene.IslandWithoutBat();
 		float tap = apex(1);
 		float hold = apex(15);
 		float longer = apex(40);
@@ -106,7 +99,7 @@ public class PlayerTests
 	[Fact]
 	public void ChargePastThePowerWindowIsANormalShotAndNoShotWithoutArrows()
 	{
-		island();
+		Scene.IslandWithoutBat();
 		Arrow arrow = shoot(new Vector3(-5, 3, 0), 40);
 		Assert.False(arrow.IsPowerShot);
 		Assert.False(arrow.transform.GetChild(0).GetComponent<SpriteRenderer>().enabled);
@@ -124,7 +117,7 @@ public class PlayerTests
 	[Fact]
 	public void HitsTakeHeartsWithInvulnerabilityHeartsAddUpToMaxAndZeroDies()
 	{
-		island();
+		Scene.IslandWithoutBat();
 		PlayerHealth health = Scene.Player.GetComponent<PlayerHealth>();
 		health.ReduceHealth(1);
 		health.ReduceHealth(1);
@@ -180,7 +173,7 @@ public class PlayerTests
 	{
 		foreach (bool checkpoint in new[] { true, false })
 		{
-			island();
+			Scene.IslandWithoutBat();
 			player.position = new Vector3(-6.5f, 0.5f, 0);
 			Scene.Run(2);
 			Engine.Step(KeyCode.Space);

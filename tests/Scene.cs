@@ -17,6 +17,16 @@ static class Scene
 		Engine.Step();
 	}
 
+	/// <summary>Loads the Island with its bat put away, so that nothing shoots at the player; returns the bat.</summary>
+	public static BatBehavior IslandWithoutBat()
+	{
+		Load("Island");
+		BatBehavior bat = GameObject.Find("Bat").GetComponent<BatBehavior>();
+		bat.gameObject.SetActive(false);
+		Run(3);
+		return bat;
+	}
+
 	public static void Run(int frames, params KeyCode[] keys)
 	{
 		for (int i = 0; i < frames; i++)
