@@ -28,8 +28,6 @@ namespace UnityEngine
 
 		internal Rigidbody2D Body { get { return GetComponentInParent<Rigidbody2D>(); } }
 
-		internal bool Live { get { return !IsDead && enabled && gameObject.InScene && gameObject.activeInHierarchy; } }
-
 		internal (Vector2 min, Vector2 max) Box
 		{
 			get
@@ -107,11 +105,11 @@ namespace UnityEngine
 				behaviour.Call((trigger ? "OnTrigger" : "OnCollision") + phase + "2D", argument);
 		}
 
-		/// <summary>True when the segment touches the box of a live collider on a layer in the mask.</summary>
+		/// <summary>True when the segment touches the box of an enabled collider, on an active object, on a layer in the mask.</summary>
 		public static bool Linecast(Vector2 start, Vector2 end, int layerMask)
 		{
 			return Engine.Active().Where(o => (layerMask & (1 << o.layer)) != 0)
-				.SelectMany(o => o.components.OfType<Collider2D>()).Any(c => c.Live && Crosses(start, end, c.Box));
+				.SelectMany(o => o.components.OfType<Collider2D>()).Any(c => c.enabled && Crosses(start, end, c.Box));
 		}
 
 		static bool Crosses(Vector2 start, Vector2 end, (Vector2 min, Vector2 max) box)
