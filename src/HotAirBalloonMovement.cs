@@ -255,8 +255,7 @@ public class HotAirBalloonMovement : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Exact comparison, so any leftover tiny velocity still counts as moving and blocks the switch
-	/// to bobbing.
+	/// Exact comparison; both eases come to rest at exactly zero speed, which starts the bobbing.
 	/// </summary>
 	bool isMoving()
 	{
@@ -380,6 +379,7 @@ public class HotAirBalloonMovement : MonoBehaviour
 		if(shiftAceleration > 0)	
 		{
 			desaccelerate(ref shiftAceleration, breakDuration);
+			shiftAceleration = Mathf.Clamp(shiftAceleration, 0, 1);
 		}
 
 		if(rotationAcceleration > 0)	

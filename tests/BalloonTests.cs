@@ -63,6 +63,8 @@ public class BalloonTests
 		Scene.Run(3, KeyCode.A);
 		Assert.InRange(balloon.rigidbody2D.velocity.x, 0.1f, 2.9f);
 		Assert.True(balloon.transform.eulerAngles.z > 350f);
+		Scene.Run(40);
+		Assert.True(balloon.GetComponent<HotAirBalloonOscilation>().enabled && !flight.enabled);
 
 		Scene.Run(200, KeyCode.S);
 		Assert.Equal(0.5f, flight.flame.transform.localScale.x);
