@@ -14,9 +14,7 @@ public class TestEnemy : MonoBehaviour
 	{
 		startPos = transform.position;
 
-		// Random.Range with ints excludes the maximum, so each axis is -2 or 0; the target can be
-		// (0,0) and then the enemy never moves.
-		movementObjective = new Vector3(Random.Range(-1,1) * 2, Random.Range(-1,1) * 2);
+		movementObjective = new Vector3(Random.Range(-1f,1f) * 2, Random.Range(-1f,1f) * 2);
 	}
 	
 

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -89,22 +90,32 @@ public class SceneryTests
 	}
 
 	[Fact]
-	public void TestEnemyMovesBackAndForthAndIsRemovedAtZeroHealth()
+	public void TestEnemiesAllMoveBackAndForthAndAreRemovedAtZeroHealth()
 	{
 		Engine.Reset();
-		TestEnemy enemy = Levels.Make("Test Enemy", 1, 1).AddComponent<TestEnemy>();
-		enemy.health = 2;
-		enemy.speed = 2f;
+		TestEnemy[] enemies = Enumerable.Range(0, 8).Select(i => Levels.Make("Test Enemy", 1, 1).AddComponent<TestEnemy>()).ToArray();
+		List<Vector3>[] paths = enemies.Select(e => new List<Vector3>()).ToArray();
+		foreach (TestEnemy each in enemies)
+		{
+			each.health = 2;
+			each.speed = 2f;
+		}
 		Vector3 start = new Vector3(1, 1, 0);
-		System.Collections.Generic.List<Vector3> path = new System.Collections.Generic.List<Vector3>();
 		for (int i = 0; i < 300; i++)
 		{
 			Engine.Step();
-			path.Add(enemy.transform.position);
+			for (int e = 0; e < enemies.Length; e++)
+			{
+				paths[e].Add(enemies[e].transform.position);
+			}
 		}
-		Vector3 end = path.OrderBy(p => Vector3.Distance(p, start)).Last();
-		Assert.True(Vector3.Distance(end, start) > 1f);
-		Assert.Contains(path, p => Vector3.Distance(p, 2 * start - end) < 0.05f);
+		foreach (List<Vector3> path in paths)
+		{
+			Vector3 end = path.OrderBy(p => Vector3.Distance(p, start)).Last();
+			Assert.True(Vector3.Distance(end, start) > 0.01f);
+			Assert.Contains(path, p => Vector3.Distance(p, 2 * start - end) < 0.05f);
+		}
+		TestEnemy enemy = enemies[0];
 		enemy.SendMessage("DamageEnemy", 1);
 		Engine.Step();
 		Assert.False(enemy == null);
