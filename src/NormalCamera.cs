@@ -41,7 +41,8 @@ public class NormalCamera : MonoBehaviour
 		}
 
 		// Each call to playerViewportPos recomputes the projection; vertical and horizontal moves
-		// can both happen in the same frame.
+		// can both happen in the same frame, and CameraMovement sums them.
+		CameraMovement = Vector3.zero;
 		if(playerViewportPos().y > topViewportLimitY)
 		{
 			move(Vector3.up);
@@ -58,13 +59,6 @@ public class NormalCamera : MonoBehaviour
 		else if(playerViewportPos().x > 1 - viewportLimitX)
 		{
 			move(Vector3.right);
-		}
-
-		// CameraMovement keeps the last step until the player is strictly inside every limit, so a
-		// frame spent exactly on a limit keeps the old value.
-		if(inViewportLimits())
-		{
-			CameraMovement = Vector3.zero;
 		}
 	}
 
@@ -83,7 +77,7 @@ public class NormalCamera : MonoBehaviour
 	void move(Vector3 direction)
 	{
 		transform.position += direction * speed * Time.deltaTime;
-		CameraMovement = direction * speed * Time.deltaTime;
+		CameraMovement += direction * speed * Time.deltaTime;
 	}
 
 	bool inViewportLimits()

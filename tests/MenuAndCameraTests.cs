@@ -52,10 +52,10 @@ public class MenuAndCameraTests
 		Assert.Equal(10f, Camera.main.orthographicSize, 3);
 		Assert.Equal(new Vector3(0, 7, -10), camera.transform.position);
 
-		Scene.Player.transform.position = new Vector3(10, 0.5f, 0);
+		Scene.Player.transform.position = new Vector3(10, 20, 0);
 		Scene.Run(10);
-		Assert.True(camera.transform.position.x > 0.9f);
-		Assert.Equal(camera.transform.position.x / 2, layer.transform.position.x, 1);
+		Assert.True(camera.transform.position.x > 0.9f && camera.transform.position.y > 7.9f);
+		Assert.Equal((camera.transform.position - new Vector3(0, 7, -10)) * 0.5f, layer.transform.position);
 
 		CameraChangeLocation change = camera.GetComponent<CameraChangeLocation>();
 		float layerX = layer.transform.position.x;
