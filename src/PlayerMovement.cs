@@ -343,6 +343,7 @@ public class PlayerMovement : MonoBehaviour {
 	public void SetHorizontalVelocityToZero(){
 		velocity.x = 0;
 		airVelocity = 0;
+		airStartHorizontalVelocity = 0;
 	}
 
 	void setLandingVelocity(){

@@ -66,8 +66,9 @@ public class IslandTests
 		Assert.Equal(1f, shadow.transform.GetChild(0).GetComponent<SpriteRenderer>().color.r);
 		Assert.False(platform.enabled);
 
-		Engine.Step(KeyCode.Space);
-		Scene.Run(10, KeyCode.D);
+		Scene.Run(20, KeyCode.D);
+		Engine.Step(KeyCode.D, KeyCode.Space);
+		Scene.Run(3);
 		zone("Wall", player.position.x, player.position.y, 1, 4).AddComponent<HorizontalColliderTrigger>();
 		Scene.Run(2);
 		float x = player.position.x;
