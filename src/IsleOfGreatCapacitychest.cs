@@ -54,7 +54,7 @@ public class IsleOfGreatCapacitychest : MonoBehaviour {
 
 	void OnTriggerStay2D(Collider2D other)
 	{
-		if (other.tag == "PlayerObject" && Input.GetKeyDown(PlayerControls.instance.GetJump()) && other.GetComponent<PlayerMovement>().IsGrounded())
+		if (!runCutscene && other.tag == "PlayerObject" && Input.GetKeyDown(PlayerControls.instance.GetJump()) && other.GetComponent<PlayerMovement>().IsGrounded())
 		{
 			other.GetComponent<PlayerMovement>().enabled = false;
 			other.GetComponent<Animator>().SetTrigger("ForceIdle");

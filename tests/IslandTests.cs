@@ -130,6 +130,13 @@ public class IslandTests
 			Assert.Equal(bow.MaxArrows, bow.PlayerArrows);
 			Assert.True(Scene.Player.GetComponent<PlayerMovement>().enabled);
 			Assert.Equal(FadeObject.fadeState.fadeIn, Scene.Fade);
+
+			player.position = new Vector3(3, 0.5f, 0);
+			Scene.Run(2);
+			Engine.Step(KeyCode.Space);
+			Scene.Run(60);
+			Scene.Run(10, KeyCode.D);
+			Assert.True(player.position.x > 3.2f);
 		}
 	}
 
