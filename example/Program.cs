@@ -149,7 +149,7 @@ public static class Levels
 		PlayerBow bow = player.AddComponent<PlayerBow>();
 		bow.secondaryAudioPlayer = sound;
 		bow.arrowHolder = Make("Arrows", 0, 0);
-		bow.playerArm = Make("Arm", 0, 0.5f, player.transform);
+		bow.playerArm = Make("Arm", 0, 1f, player.transform);
 		bow.playerArm.SetActive(false);
 		bow.normalPlayer = Named<RuntimeAnimatorController>("player");
 		bow.armlessPlayer = Named<RuntimeAnimatorController>("armless player");

@@ -275,6 +275,7 @@ public class BatBehavior : MonoBehaviour
 		attackTimer = Random.Range(timeBetweenAttacks[0],timeBetweenAttacks[1]);
 		// Respawn restores a fixed 2 health, not the value set in the inspector.
 		health = 2;
+		wasAttacking = false;
 		state = states.mainDirection;
 	}
 }

@@ -10,7 +10,7 @@ public class GreatSkyStart : MonoBehaviour {
 
 	void OnTriggerEnter2D(Collider2D other)
 	{
-		if (other.tag == "Balloon")
+		if (enabled && other.tag == "Balloon")
 		{
 			lateWall.SetActive(true);
 			Camera.main.GetComponent<HotAirBalloonCamera>().forceNoZoom = false;

@@ -95,8 +95,8 @@ public class HotAirBalloonCamera : MonoBehaviour
 	{
 		Vector2 velocity = rigidbody2D.velocity;
 
-		// A magnitude is never negative, so only the second branch can run, and it clamps negative
-		// axes straight to 0.
+		// A magnitude is never negative, so only the second branch can run; it takes at most
+		// stopSpeed per second off each axis, toward 0 from either side.
 		if(velocity.magnitude < 0)
 		{
 			rigidbody2D.velocity += (Vector2.one * stopSpeed * Time.deltaTime);
@@ -105,9 +105,8 @@ public class HotAirBalloonCamera : MonoBehaviour
 		}
 		else if(rigidbody2D.velocity.magnitude > 0)
 		{
-			rigidbody2D.velocity -= (Vector2.one * stopSpeed * Time.deltaTime);
-			rigidbody2D.velocity = new Vector2(Mathf.Clamp(rigidbody2D.velocity.x, 0, float.PositiveInfinity), 
-											   Mathf.Clamp(rigidbody2D.velocity.y, 0, float.PositiveInfinity));
+			rigidbody2D.velocity -= new Vector2(Mathf.Clamp(velocity.x, -stopSpeed * Time.deltaTime, stopSpeed * Time.deltaTime), 
+												Mathf.Clamp(velocity.y, -stopSpeed * Time.deltaTime, stopSpeed * Time.deltaTime));
 		}
 	}
 	

@@ -138,7 +138,7 @@ public class It : MonoBehaviour {
 		// The int overload of Random.Range excludes its maximum, so the index runs from 0 to
 		// grunts.Length - 1.
 		audio.PlayOneShot(grunts[Mathf.RoundToInt(Random.Range(0,grunts.Length))]);
-		if (health <= 0)
+		if (health <= 0 && !runCutscene)
 		{
 			audio.PlayOneShot(deathScream);
 			Camera.main.GetComponentInChildren<FadeObject>().StartFadeOut();

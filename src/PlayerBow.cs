@@ -59,7 +59,7 @@ public class PlayerBow : MonoBehaviour {
 		anim = GetComponent<Animator>();
 		// The arm is unparented so the player's flip (negative x scale) never mirrors it. Update
 		// then sets its position by hand every frame instead.
-		playerArm.transform.localPosition = armLocalPos;
+		armLocalPos = playerArm.transform.localPosition;
 		playerArm.transform.parent = null;
 	}
 	
@@ -75,12 +75,12 @@ public class PlayerBow : MonoBehaviour {
 				if(Input.GetMouseButtonDown(0)){
 					startShoot();
 					enableShootingAnimation();
-				}else if(Input.GetMouseButton(0)){
+				}else if(Input.GetMouseButton(0) && currentArrow != null){
 					handleArrow();
 					// chargeLerp rises by 1 per chargeDuration seconds with no upper limit. For
 					// example, with chargeDuration 2 it reaches 0.5 after one second of holding.
 					chargeLerp += (1f / chargeDuration) * Time.deltaTime;
-				}else if(Input.GetMouseButtonUp(0)){
+				}else if(Input.GetMouseButtonUp(0) && currentArrow != null){
 					shoot();
 					disableShootingAnimation();
 				}
@@ -170,6 +170,7 @@ public class PlayerBow : MonoBehaviour {
 			//Normal shot
 			currentArrow.rigidbody2D.AddForce(movement * Mathfx.Hermite(minArrowForce,maxArrowForce,Mathf.Clamp(chargeLerp, 0,1)));
 		}
+		currentArrow = null;
 	}
 
 	/// <summary>

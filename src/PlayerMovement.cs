@@ -349,7 +349,7 @@ public class PlayerMovement : MonoBehaviour {
 	void setLandingVelocity(){
 		// Air speed carries into the landing, and movementLerp is worked back from it so ground
 		// running continues smoothly. For example, max 10 and velocity 5 give a lerp of 0.5.
-		velocity.x = Mathf.Clamp(velocity.x + airVelocity, -maxHorizontalSpeed, maxHorizontalSpeed);
+		velocity.x = Mathf.Clamp(velocity.x, -maxHorizontalSpeed, maxHorizontalSpeed);
 		//calcuate what should be your lerped movement from this velocity
 		if(velocity.x < 0){
 			movementLerp = Mathf.InverseLerp(0,-maxHorizontalSpeed,velocity.x);

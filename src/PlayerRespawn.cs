@@ -134,9 +134,8 @@ public class PlayerRespawn : MonoBehaviour {
 		GetComponent<Animator>().runtimeAnimatorController = normalAnim;
 		if(!isBalloon){
 			GetComponent<PlayerMovement>().SetVelocityToZero();
-			// Needs a checkpoint to have been touched. lastRevivePoint is only tested for null on
-			// the balloon path.
-			transform.position = lastRevivePoint.transform.position + respawnDiff;
+			// With no checkpoint reached, the player comes back at the last spot it stood on.
+			transform.position = (lastRevivePoint != null ? lastRevivePoint.transform.position : respawnPoint) + respawnDiff;
 			GetComponent<PlayerMovement>().enabled = true;
 			//put the camera back
 			Camera.main.transform.position = transform.position + new Vector3(0,7,-10);

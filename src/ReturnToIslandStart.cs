@@ -42,5 +42,6 @@ public class ReturnToIslandStart : MonoBehaviour {
 	public void StartReturn(){
 		timer = waitDuration;
 		isReturning = true;
+		enabled = true;
 	}
 }

@@ -65,6 +65,9 @@ public class BalloonTests
 		Assert.True(balloon.transform.eulerAngles.z > 350f);
 		Scene.Run(40);
 		Assert.True(balloon.GetComponent<HotAirBalloonOscilation>().enabled && !flight.enabled);
+		Scene.Run(30, KeyCode.A);
+		Engine.Step();
+		Assert.True(Camera.main.rigidbody2D.velocity.x < -1f);
 
 		Scene.Run(200, KeyCode.S);
 		Assert.Equal(0.5f, flight.flame.transform.localScale.x);

@@ -137,6 +137,9 @@ public class IslandTests
 			Scene.Run(60);
 			Scene.Run(10, KeyCode.D);
 			Assert.True(player.position.x > 3.2f);
+			back.StartReturn();
+			Scene.Run(51);
+			Assert.Equal(new Vector3(-3, 0.5f, 0), player.position);
 		}
 	}
 

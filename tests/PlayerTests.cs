@@ -62,6 +62,18 @@ public class PlayerTests
 		Scene.Run(20, KeyCode.D);
 		Assert.True(player.position.x > x + 0.5f);
 		Assert.False(Scene.Player.GetComponent<PlayerMovement>().IsGrounded());
+
+		// A short steer, then right held again to land: the landing keeps the air speed.
+		Scene.Run(60);
+		Engine.Step(KeyCode.Space);
+		Scene.Run(5, KeyCode.D);
+		while (!Scene.Player.GetComponent<PlayerMovement>().IsGrounded())
+		{
+			Engine.Step(player.position.y < 1f ? new[] { KeyCode.D } : new KeyCode[0]);
+		}
+		x = player.position.x;
+		Engine.Step(KeyCode.D);
+		Assert.InRange(player.position.x - x, 0.05f, 0.1f);
 	}
 
 	static Arrow shoot(Vector3 at, int chargeFrames)
@@ -80,6 +92,7 @@ public class PlayerTests
 	{
 		Scene.Load("Island");
 		GameObject bat = GameObject.Find("Bat");
+		Assert.Equal(player.position + new Vector3(0, 0.5f, 0), Scene.Player.GetComponent<PlayerBow>().playerArm.transform.position);
 		Arrow arrow = shoot(bat.transform.position, 10);
 		PlayerBow bow = Scene.Player.GetComponent<PlayerBow>();
 		Assert.Equal(9, bow.PlayerArrows);
@@ -109,8 +122,10 @@ public class PlayerTests
 		PlayerBow bow = Scene.Player.GetComponent<PlayerBow>();
 		bow.PlayerArrows = 0;
 		Engine.Step(KeyCode.Mouse0);
+		bow.PlayerArrows = 3;
+		Engine.Step(KeyCode.Mouse0);
 		Engine.Step();
-		Assert.Equal(0, bow.PlayerArrows);
+		Assert.Equal(3, bow.PlayerArrows);
 		Assert.Single(GameObject.Find("Arrows").transform.Cast<Transform>());
 	}
 
@@ -166,6 +181,15 @@ public class PlayerTests
 		Assert.Equal(FadeObject.fadeState.fadeIn, Scene.Fade);
 		Assert.Equal(2, bat.GetComponent<BatBehavior>().health);
 		Assert.True(bat.GetComponent<SpriteRenderer>().enabled);
+
+		// With no checkpoint, the revive is at the last spot stood on.
+		player.position = new Vector3(4, 0.5f, 0);
+		Scene.Run(60);
+		Scene.Player.GetComponent<PlayerRespawn>().lastRevivePoint = null;
+		Scene.Player.GetComponent<PlayerHealth>().ReduceHealth(5);
+		Scene.Run(102);
+		Assert.Equal(1.5f, player.position.y, 1);
+		Assert.True(Scene.Player.GetComponent<PlayerMovement>().enabled);
 	}
 
 	[Fact]
