@@ -105,8 +105,8 @@ public class HotAirBalloonCamera : MonoBehaviour
 		}
 		else if(rigidbody2D.velocity.magnitude > 0)
 		{
-			rigidbody2D.velocity -= new Vector2(Mathf.Clamp(velocity.x, -stopSpeed * Time.deltaTime, stopSpeed * Time.deltaTime), 
-												Mathf.Clamp(velocity.y, -stopSpeed * Time.deltaTime, stopSpeed * Time.deltaTime));
+			float step = stopSpeed * Time.deltaTime;
+			rigidbody2D.velocity -= new Vector2(Mathf.Clamp(velocity.x, -step, step), Mathf.Clamp(velocity.y, -step, step));
 		}
 	}
 	
