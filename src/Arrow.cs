@@ -18,11 +18,10 @@ public class Arrow : MonoBehaviour
 	// Update is called once per frame
 	void Update () 
 	{
-		float angle;
 		Vector2 vel = rigidbody2D.velocity;
         // Points the sprite along its velocity; the 90 degree offset assumes the sprite art faces
         // up.
-        angle = Mathf.Atan2(vel.y, rigidbody2D.velocity.x) * Mathf.Rad2Deg;
+        float angle = Mathf.Atan2(vel.y, vel.x) * Mathf.Rad2Deg;
         transform.rotation = Quaternion.Euler(0, 0, angle-90);
 		// Leaving the view with a 10% margin disables the collider, so arrows off screen cannot
 		// hit anything.

@@ -138,10 +138,10 @@ public class PlayerBow : MonoBehaviour {
 	}
 
 	private void setRotation(ref GameObject thisObject){
-		Vector3 Velocity = mousePlayerDirection();
+		Vector3 direction = mousePlayerDirection();
 		// Atan2 gives the angle from +x. Taking 90 away makes the sprite's up axis point toward
 		// the mouse.
-		float Angle = Mathf.Atan2(Velocity.y,mousePlayerDirection().x)*Mathf.Rad2Deg;
+		float Angle = Mathf.Atan2(direction.y,direction.x)*Mathf.Rad2Deg;
 		thisObject.transform.rotation = Quaternion.Euler(0,0,Angle - 90);
 	}
 
